@@ -48,7 +48,7 @@ public class Const_Notice
 
 public class GameConfig
 {
-    public const string cServerListAddress = "http://203.0.113.10:6957";
+    public static string cServerListAddress = "http://203.0.113.10:6957";
     public static string cDownAddress = "http://plugin-resources.example/exhibit/plugin/";
     public static string cServerAddress = "http://192.168.0.28:8080/PlugManage";
     public static json_plug_conf gPlug_Conf = new json_plug_conf();

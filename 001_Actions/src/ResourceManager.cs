@@ -6,6 +6,8 @@ public enum ResourceLocation
 { 
     Editor_Resource,
     Dynamic_Resource,
+    Net,
+    Local_Bundle_Cache,
 }
 
 /// <summary>
@@ -247,8 +249,9 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
         }
 
         Game_Res game_res = res_list[key];
-        // Assumes the bundle named by the entry has already been loaded; if not, the lookup
-        // throws.
-        return mTotalBundles[game_res.bundle_name].bundle.LoadAsset<T>(game_res.bundle_res_name);
+        // Loaded bundles are keyed by bundle_md5, so the entry's bundle is found by its name; it must
+        // have been loaded already, or this throws.
+        BundleCount bundle_count = new List<BundleCount>(mTotalBundles.Values).Find((x) => { return x.bundle_data.bundle_name == game_res.bundle_name; });
+        return bundle_count.bundle.LoadAsset<T>(game_res.bundle_res_name);
     }
 }
