@@ -30,7 +30,7 @@ public class Barcode : MonoBehaviour
         scanImgae.sprite = Sprite.Create(encoded1, new Rect(0, 0, encoded1.width, encoded1.height), new Vector2(0, 0));
     }
 
-    private static Color32[] Encode(string textForEncoding, int width, int height)
+    public static Color32[] Encode(string textForEncoding, int width, int height)
     {
         BarcodeWriter writer = new BarcodeWriter
         {

@@ -8,6 +8,10 @@ public class MsgUrl
     /// </summary>
     public const string MSG_Login = "/activityConfiguration/activityToConfigure?enterSceneID;token;vip";
     public const string MSG_UserOperate = "/plugout/saveUserOperate?customerId;opCode";
+    public const string MSG_BalloonAward = "/balloon/getAward?customerId;score";
+    public const string MSG_BalloonUpdateRank = "/balloon/updatePlayerRank?customerId;score";
+    public const string MSG_BalloonPlayerRank = "/balloon/getPlayerRank?customerId";
+    public const string MSG_BalloonRankList = "/balloon/getRankList?customerId;start;count";
 }
 
 /// <summary>
