@@ -4,7 +4,6 @@ using UnityEngine;
 public class HttpRespondData
 {
     public string respond;
-    public string error;
 }
 
 /// <summary>
@@ -50,7 +49,6 @@ public class MessageManager : SingletonBehaviour<MessageManager>
         {
             HttpRespondData data = new HttpRespondData();
             data.respond = www.text;
-            data.error = www.error;
             call_back(data);
         }
     }
