@@ -16,13 +16,14 @@ public sealed class Harness : IDisposable
 {
     public readonly GameServer server;
     public readonly string files = Directory.CreateTempSubdirectory("plug-files").FullName;
+    readonly string dataFolder = Directory.CreateTempSubdirectory("plug-data").FullName;
     readonly StringWriter console = new StringWriter();
     readonly TextWriter original = Console.Out;
 
     public Harness()
     {
         Loop.Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("plug-data").FullName;
+        Application.persistentDataPath = dataFolder;
         ResourceManager.gResourceLocation = ResourceLocation.Editor_Resource;
         GlobalDataManager data = Singleton<GlobalDataManager>.Instance;
         data.global_user_info = null;
@@ -66,5 +67,7 @@ public sealed class Harness : IDisposable
         Console.SetOut(original);
         Loop.Reset();
         server.Stop();
+        Directory.Delete(files, true);
+        Directory.Delete(dataFolder, true);
     }
 }
