@@ -26,6 +26,8 @@ public class ManagerTests
         receiver.SendMessage("NativeMessageEvent", "{\"msg\":\"pay\"}");
         receiver.SendMessage("NativeMessageEvent", "{\"msg\":\"other\"}");
         receiver.SendMessage("NativeMessageEvent", "{\"token\":\"T2\"}");
+        native.unregisterNativeEvent("pay", second);
+        receiver.SendMessage("NativeMessageEvent", "{\"msg\":\"pay\"}");
 
         Assert.Equal(new[] { "first", "second", "second" }, got);
         Assert.Equal("T1", Singleton<GlobalDataManager>.Instance.global_user_info.token);

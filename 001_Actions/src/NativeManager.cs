@@ -80,6 +80,10 @@ public class NativeManager : SingletonBehaviour<NativeManager>
         if (keyValuePairs.ContainsKey(table))
         {
             keyValuePairs[table] -= action;
+            if (keyValuePairs[table] == null)
+            {
+                keyValuePairs.Remove(table);
+            }
         }
     }
 
