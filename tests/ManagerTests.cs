@@ -115,6 +115,8 @@ public class ManagerTests
             sound.mMusics.Concat(sound.mSounds).Select(source => source.isPlaying));
         sound.StopMusic("music_b");
         Assert.False(sound.mMusics[0].isPlaying);
+        sound.PlaySound(ResourceFrom.global, "click", false, 1f, 0.5f, true);
+        Assert.Equal(0.5f, sound.mSounds[1].delay);
     }
 
     [Fact]

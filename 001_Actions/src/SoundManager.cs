@@ -119,9 +119,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         }
         else
         {
-            // Play(ulong) takes a delay in samples at 44.1 kHz, so clip.samples times delay scales
-            // with clip length rather than seconds.
-            audio.Play((ulong)(sound.samples * delay));
+            audio.PlayDelayed(delay);
         }
     }
 

@@ -50,7 +50,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public int samples => 0;
     }
 
     public class AudioSource : Component
@@ -61,8 +60,11 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
-        public void Play(ulong delay) => isPlaying = true;
+        // The wait before a delayed play, in seconds.
+        internal float delay;
+
+        public void Play() => (isPlaying, delay) = (true, 0f);
+        public void PlayDelayed(float delay) => (isPlaying, this.delay) = (true, delay);
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
     }
