@@ -11,14 +11,17 @@ public class DownloadTests
 {
     static NoticePanel Notice => SingletonUI<NoticePanel>.Instance;
 
-    // The plug's resource set on the server: one bundle holding a text asset, and its Game_Res table.
+    // The plug's resource set on the server: one bundle holding a text asset and an image, and its Game_Res table.
     static void ServePlugResources(string files)
     {
         string plug = Directory.CreateDirectory(Path.Combine(files, "ar_plug_res")).FullName;
         using (ZipArchive zip = ZipFile.Open(Path.Combine(plug, "ui.bundle"), ZipArchiveMode.Create))
-        using (StreamWriter entry = new StreamWriter(zip.CreateEntry("hello.txt").Open()))
-            entry.Write("hi from the bundle");
-        File.WriteAllText(Path.Combine(plug, "plugconf.txt"), "res_name\tbundle_name\tbundle_res_name\nconfig_hello\tui\thello\n");
+        {
+            using (StreamWriter entry = new StreamWriter(zip.CreateEntry("hello.txt").Open()))
+                entry.Write("hi from the bundle");
+            zip.CreateEntry("icon.png");
+        }
+        File.WriteAllText(Path.Combine(plug, "plugconf.txt"), "res_name\tbundle_name\tbundle_res_name\nconfig_hello\tui\thello\ntexture_icon\tui\ticon\n");
         File.WriteAllText(Path.Combine(plug, "config.txt"),
             "bundle_md5\tbundle_name\tbundle_size\tbundle_net_path\tbundle_local_path\tbundle_really_name\tis_ardata\n" +
             "md5ui\tui\t1\tar_plug_res/ui.bundle\tar_plug_res/ui.bundle\tui.bundle\t0\n" +
@@ -45,6 +48,7 @@ public class DownloadTests
 
         ResourceManager resources = SingletonBehaviour<ResourceManager>.Instance;
         Assert.Equal("hi from the bundle", resources.GetResource<TextAsset>(ResourceFrom.global, "config/", "hello").text);
+        Assert.NotNull(resources.GetResource<Sprite>(ResourceFrom.global, SourceType.Texture, "icon"));
         Data_Bundle ui = ReadTable.Read<Dictionary<string, Data_Bundle>>(File.ReadAllText(Path.Combine(cache, "config.txt")))["md5ui"];
         BundleRequest again = new BundleRequest(null, null, null);
         resources.LoadResourceBundle(ResourceSource.plug, ui, (BundleRequest request) => { again = request; });

@@ -167,7 +167,10 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
             }
         }
 
-        UnityEngine.Object resource = GetAsset<UnityEngine.Object>(resource_from, source_type, source_name, package_resource);
+        // A component is asked of its prefab; any other type is loaded as itself, so a sub-asset such as a sprite is found.
+        UnityEngine.Object resource = typeof(Component).IsAssignableFrom(typeof(T))
+            ? GetAsset<GameObject>(resource_from, source_type, source_name, package_resource)
+            : GetAsset<T>(resource_from, source_type, source_name, package_resource);
         if (resource == null)
         {
             Debug.LogError(source_name + " is null");

@@ -23,19 +23,22 @@ namespace UnityEngine
             string file = Directory.Exists(dir)
                 ? Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
                 : null;
-            Object asset = file == null ? null : Asset(name, Path.GetExtension(file), File.ReadAllBytes(file));
+            Object asset = file == null ? null : Asset(name, Path.GetExtension(file), File.ReadAllBytes(file), type);
             return type.IsInstanceOfType(asset) ? asset : null;
         }
 
-        // An asset by its file's extension; prefabs, clips and images are blank placeholders.
-        internal static Object Asset(string name, string extension, byte[] bytes)
+        // An asset by its file's extension; prefabs, clips and images are blank placeholders. An image asked for as a
+        // sprite gives the sprite that it holds, as one imported as a sprite does.
+        internal static Object Asset(string name, string extension, byte[] bytes, Type type)
         {
             switch (extension.ToLowerInvariant())
             {
                 case ".txt": case ".json": case ".xml": case ".bytes": return new TextAsset(bytes) { name = name };
                 case ".prefab": return new GameObject(name, false);
                 case ".wav": case ".ogg": case ".mp3": return new AudioClip { name = name };
-                case ".png": case ".jpg": return new Texture2D(2, 2) { name = name };
+                case ".png": case ".jpg":
+                    Texture2D texture = new Texture2D(2, 2) { name = name };
+                    return type == typeof(Sprite) ? Sprite.Create(texture, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) : texture;
                 default: return null;
             }
         }
@@ -146,7 +149,7 @@ namespace UnityEngine
             if (!entries.TryGetValue(name, out ZipArchiveEntry entry)) return null;
             using MemoryStream bytes = new MemoryStream();
             using (Stream stream = entry.Open()) stream.CopyTo(bytes);
-            return Resources.Asset(name, Path.GetExtension(entry.Name), bytes.ToArray()) as T;
+            return Resources.Asset(name, Path.GetExtension(entry.Name), bytes.ToArray(), typeof(T)) as T;
         }
     }
 
