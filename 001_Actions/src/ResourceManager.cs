@@ -89,8 +89,12 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
 
     private void CallBack_LoadBundleOver(Data_Bundle data, AssetBundle bundle)
     {
-        // Dictionary.Add throws if the hash was added meanwhile by a parallel load of the same
-        // bundle.
+        // A parallel load of the same bundle that finished first keeps its entry; this one only adds to its count.
+        if (mTotalBundles.ContainsKey(data.bundle_md5))
+        {
+            mTotalBundles[data.bundle_md5].Add();
+            return;
+        }
         mTotalBundles.Add(data.bundle_md5, new BundleCount(data, bundle));
     }
 
