@@ -14,6 +14,7 @@ public class Balloon_OverPanelLogic : GameViewAbstractModule
     public Text awardText;
     public string NotAwardInfo;
     public Color AwardColor;
+    Coroutine scoreAnimation;
 
     public void RefreshInfo()
     {
@@ -42,10 +43,12 @@ public class Balloon_OverPanelLogic : GameViewAbstractModule
 
     public override void OnOpenView()
     {
-        // Stopping a fresh enumerator instance stops nothing; reopening the view can leave two
-        // animations running.
-        StopCoroutine(scoreAnim());
-        StartCoroutine(scoreAnim());
+        // Reopening the view stops the animation that is still running before starting anew.
+        if (scoreAnimation != null)
+        {
+            StopCoroutine(scoreAnimation);
+        }
+        scoreAnimation = StartCoroutine(scoreAnim());
     }
 
     public IEnumerator scoreAnim()

@@ -21,8 +21,8 @@ public class Balloon_RankPanelLogic : GameViewAbstractModule
     public void Respond(HttpRespondData respondData)
     {
         FJsonData tempData = FJsonData.CreateData(respondData, EncryType.DES);
-        // tempData is not null-checked, so an unparsable reply throws here.
-        if (tempData.flag== "1")
+        // A reply that does not decrypt or parse gives no data and shows nothing.
+        if (tempData != null && tempData.flag== "1")
         {
             List<Dictionary<string, object>> ranklist = tempData.GetValueOfListAndDic("result");
             if (ranklist == null || ranklist.Count == 0)

@@ -10,7 +10,8 @@ public class VibratorImp
     {
         get
         {
-            if (vibratorImp == null)
+            // Set up again until a Java setup has given the plugin object.
+            if (vibratorImp == null || vibratorImp.VibratorInstance == null)
             {
                 vibratorImp = new VibratorImp();
                 // The activity and class handles are disposed after use; only VibratorInstance
@@ -32,9 +33,8 @@ public class VibratorImp
                     }
                 }
 
-                // Set only when the plugin class lookup succeeded; if it stays null every vibrate
-                // call below throws, and since the singleton is already assigned this init is
-                // never retried.
+                // Set only when the plugin class lookup succeeded; while it stays null every vibrate
+                // call below throws, and the next access tries the setup again.
                 if (vibratorImp.VibratorInstance == null)
                 {
                     Debug.LogError("Init vibrator service err");

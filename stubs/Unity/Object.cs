@@ -130,7 +130,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Loop.Call(this, method, value));
 
-        public void StopCoroutine(IEnumerator routine) => Loop.routines.RemoveAll(c => c.routine == routine);
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
     public class Coroutine

@@ -65,13 +65,14 @@ namespace NodeCanvas.Tasks.Actions
             jsondata_plug_data enter_scene_data = JsonUtility.FromJson<jsondata_plug_data>(
                 SingletonBehaviour<EncryManager>.Instance.Decrypt(data.lastData, EncryType.DES));
 
-            unzip_enterinfo(enter_scene_data);
+            if (!unzip_enterinfo(enter_scene_data))
+                return false;
             Singleton<GlobalDataManager>.Instance.global_user_info.customID = enter_scene_data.result.customerId;
             Debug.Log("<color=yellow>---------------- server customerId: </color>" + enter_scene_data.result.customerId);
             return true;
         }
 
-        void unzip_enterinfo(jsondata_plug_data data)
+        bool unzip_enterinfo(jsondata_plug_data data)
         {
             if (data == null)
             {
@@ -88,9 +89,12 @@ namespace NodeCanvas.Tasks.Actions
             else
             {
                 UnityEngine.Debug.LogError(data.result.scene_info);
+                Singleton<GlobalDataManager>.Instance.SetEnterSceneInfo<enter_scene_info>(
+                    JsonUtility.FromJson<enter_scene_info>(data.result.scene_info));
+                return true;
             }
-            Singleton<GlobalDataManager>.Instance.SetEnterSceneInfo<enter_scene_info>(
-                JsonUtility.FromJson<enter_scene_info>(data.result.scene_info));
+            SingletonUI<NoticePanel>.Instance.Open(Const_Notice.cServerError, SingletonBehaviour<GlobalManager>.Instance.ExitPlug);
+            return false;
         }
 
         void SendLocalOpcodeRecord()
