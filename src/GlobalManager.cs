@@ -19,7 +19,7 @@ public class GlobalManager : SingletonBehaviour<GlobalManager>
         gameObject.AddComponent<PlugStateManager>();
         gameObject.AddComponent<GloSceneManager>();
 #if UNITY_ANDROID
-        gameObject.AddComponent<AndoridNativeManager>();
+        gameObject.AddComponent<AndroidNativeManager>();
 #elif UNITY_IOS
         gameObject.AddComponent<IOSNativeManager>();
 #else

@@ -38,7 +38,7 @@ public class ManagerTests
     public void Android_registers_its_receiver_quits_and_vibrates_through_the_host()
     {
         using Harness h = new Harness();
-        AndoridNativeManager android = new GameObject("PlugReceiver").AddComponent<AndoridNativeManager>();
+        AndroidNativeManager android = new GameObject("PlugReceiver").AddComponent<AndroidNativeManager>();
         android.QuitPlug();
         VibratorImp.Instance.StartVibrator(200);
         VibratorImp.Instance.LoopStartVibrator(new long[] { 200, 1000 }, 0);

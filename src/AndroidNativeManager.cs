@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AndoridNativeManager : NativeManager
+public class AndroidNativeManager : NativeManager
 {
     private AndroidJavaClass mAndroidJC;
     private AndroidJavaObject mAndroidJO;
