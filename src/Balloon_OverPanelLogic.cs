@@ -23,11 +23,11 @@ public class Balloon_OverPanelLogic : GameViewAbstractModule
 
         
         // Throws FormatException if getScore returns anything but an integer string.
-        float sco = int.Parse(BalloonGameManager.Instance.getScore());
+        float score = int.Parse(BalloonGameManager.Instance.getScore());
         BalloonHttpManager.GetAward(RespondAward, BalloonGameManager.Instance.http_err, BalloonGameManager.Instance.getScore());
         // With no player record, or none holding a score, any score counts as a new best and is
         // submitted.
-        if (BalloonGameManager.Instance.playerInfo == null || !BalloonGameManager.Instance.playerInfo.ContainsKey("score") || int.Parse( BalloonGameManager.Instance.playerInfo["score"].ToString()) < sco)
+        if (BalloonGameManager.Instance.playerInfo == null || !BalloonGameManager.Instance.playerInfo.ContainsKey("score") || int.Parse( BalloonGameManager.Instance.playerInfo["score"].ToString()) < score)
         {
             // The rank is fetched again only after the update returns, so the refreshed record
             // includes the new score.
@@ -37,7 +37,7 @@ public class Balloon_OverPanelLogic : GameViewAbstractModule
 
             },
             BalloonGameManager.Instance.http_err ,
-            (int)sco);
+            (int)score);
         }
     }
 
@@ -53,21 +53,21 @@ public class Balloon_OverPanelLogic : GameViewAbstractModule
 
     public IEnumerator scoreAnim()
     {
-        float ss = int.Parse(BalloonGameManager.Instance.getScore());
-        float ns = 0;
+        float score = int.Parse(BalloonGameManager.Instance.getScore());
+        float shownScore = 0;
         float t = 1;
         while (t >= 0)
         {
             t -= Time.deltaTime;
             // Each frame closes 10% of the remaining gap, e.g. toward 500 it shows 50, then 95,
             // then 135.
-            ns = Mathf.Lerp(ns, ss, 0.1f);
-            scoreText.text = string.Format("{0}", (int)ns);
+            shownScore = Mathf.Lerp(shownScore, score, 0.1f);
+            scoreText.text = string.Format("{0}", (int)shownScore);
             yield return 0;
         }
         // Sets the exact score once the one-second easing ends, since the lerp never quite reaches
         // it.
-        scoreText.text = string.Format("{0}", ss);
+        scoreText.text = string.Format("{0}", score);
         yield return 0;
     }
     public void RespondAward(HttpRespondData respondData)

@@ -9,10 +9,9 @@ public class Barcode : MonoBehaviour
     public Texture2D encoded1;
     public Image scanImgae;
 
-    public void UpdateQrCode(string QRSting)
+    public void UpdateQrCode(string text)
     {
         encoded = new Texture2D(256, 256);
-        string text = QRSting;
         // An empty string skips encoding and leaves the new texture's default pixels, which are
         // still cropped and shown.
         if (text != string.Empty)

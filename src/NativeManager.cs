@@ -21,7 +21,7 @@ public class NativeInfo
 /// </summary>
 public class NativeManager : SingletonBehaviour<NativeManager>
 {
-    Dictionary<string, System.Action<string>> keyValuePairs = new Dictionary<string, System.Action<string>>();
+    Dictionary<string, System.Action<string>> msgHandlers = new Dictionary<string, System.Action<string>>();
 
     protected override void DoInit()
     {
@@ -32,7 +32,7 @@ public class NativeManager : SingletonBehaviour<NativeManager>
         registerUnityReceiver();
     }
 
-    protected override void DoDestory()
+    protected override void DoDestroy()
     {
         unregisterNativeEvent("CallBack_NativeLogin", CallBack_NativeLogin);
     }
@@ -55,34 +55,34 @@ public class NativeManager : SingletonBehaviour<NativeManager>
         FJsonData fJsonData = FJsonData.CreateData(msg);
         string type = fJsonData.GetValueOfString("msg");
         
-        if (type != null && keyValuePairs.ContainsKey(type))
+        if (type != null && msgHandlers.ContainsKey(type))
         {
-            keyValuePairs[type](msg);
+            msgHandlers[type](msg);
         }
     }
 
-    public void registerNativeEvent(string table, System.Action<string> action)
+    public void registerNativeEvent(string type, System.Action<string> action)
     {
-        if (keyValuePairs.ContainsKey(table))
+        if (msgHandlers.ContainsKey(type))
         {
             // Several handlers may share one key; they are combined into one delegate and all run
             // in order.
-            keyValuePairs[table] += action;
+            msgHandlers[type] += action;
         }
         else
         {
-            keyValuePairs.Add(table, action);
+            msgHandlers.Add(type, action);
         }
     }
 
-    public void unregisterNativeEvent(string table, System.Action<string> action)
+    public void unregisterNativeEvent(string type, System.Action<string> action)
     {
-        if (keyValuePairs.ContainsKey(table))
+        if (msgHandlers.ContainsKey(type))
         {
-            keyValuePairs[table] -= action;
-            if (keyValuePairs[table] == null)
+            msgHandlers[type] -= action;
+            if (msgHandlers[type] == null)
             {
-                keyValuePairs.Remove(table);
+                msgHandlers.Remove(type);
             }
         }
     }

@@ -54,12 +54,12 @@ public class SingletonBehaviour<T> : MonoBehaviour where T : SingletonBehaviour<
 
     private void OnDestroy()
     {
-        DoDestory();
+        DoDestroy();
     }
 
     protected virtual void DoInit() { }
     protected virtual void DoUpdate(float delta) { }
-    protected virtual void DoDestory() { }
+    protected virtual void DoDestroy() { }
 }
 
 /// <summary>

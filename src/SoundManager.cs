@@ -28,7 +28,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     protected List<AudioSource> mPauses = new List<AudioSource>();
 
     // 音乐淡入淡出
-    private bool mMusicDurning;
+    private bool mMusicFading;
     /// <summary>
     /// Target volume the incoming music fades up to.
     /// </summary>
@@ -50,7 +50,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         mSounds.Add(mSound.AddComponent<AudioSource>());
     }
 
-    public void PlayMusic(ResourceFrom source, string name, bool loop = true, float volume = 1.0f, bool durn = true, bool package_resource = false)
+    public void PlayMusic(ResourceFrom source, string name, bool loop = true, float volume = 1.0f, bool fade = true, bool package_resource = false)
     {
         AudioClip sound = SingletonBehaviour<ResourceManager>.Instance.GetResource<AudioClip>(source, SourceType.Sound, name, package_resource);
         if (sound == null)
@@ -60,7 +60,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         }
 
         // Without fading, both music sources stop and slot 0 starts at full volume at once.
-        if(durn == false)
+        if(fade == false)
         {
             mMusics[0].Stop();
             mMusics[1].Stop();
@@ -70,7 +70,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
             mMusics[0].volume = volume;
             mMusics[0].Play();
 
-			mMusicDurning = false;
+			mMusicFading = false;
         }
         else
         {
@@ -85,7 +85,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
             mMusics[0].volume = 0.0f;
             mMusics[0].Play();
 
-            mMusicDurning = true;
+            mMusicFading = true;
 
             mMusicVolume = volume;
         }
@@ -191,7 +191,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
     protected override void DoUpdate(float delta)
     { // 淡入淡出相反
-        if (!mMusicDurning)
+        if (!mMusicFading)
         {
             return;
         }
@@ -204,7 +204,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 		if(mMusics[0].volume >= mMusicVolume && mMusics[1].volume <= 0.0f)
 		{
 			mMusics[1].Stop();
-			mMusicDurning = false;
+			mMusicFading = false;
 		}
     }
 }
