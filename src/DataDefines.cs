@@ -57,7 +57,7 @@ public class GameConfig
     {
         gPlug_Conf = ReadKeyValue.Read<json_plug_conf>(
             SingletonBehaviour<ResourceManager>.Instance.GetResource<TextAsset>(
-                ResourceFrom.global, "config/", "config", true).text);
+                ResourceFrom.global, SourceType.Config, "config", true).text);
     }
 }
 

@@ -15,7 +15,7 @@ namespace NodeCanvas.Tasks.Actions
 
         void RequestServer()
         {
-            SingletonBehaviour<MessageManager>.Instance.HttpSend("/activityConfiguration/activityToConfigure?enterSceneID;token;vip",
+            SingletonBehaviour<MessageManager>.Instance.HttpSend(MsgUrl.MSG_Login,
                 Server_Respond_OK, Server_Respond_Fail, EncryType.SimpleRSA, 
                 Singleton<GlobalDataManager>.Instance.global_user_info.enterSceneID,
                 Singleton<GlobalDataManager>.Instance.global_user_info.token,
